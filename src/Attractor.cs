@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class Attractor : MonoBehaviour
+{
+    [SerializeField] private Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
+    [SerializeField] private Vector3 halfExtents = new Vector3(0.5f, 0.5f, 1.0f);
+    [SerializeField] private float attractForce = 1000f;
+    [SerializeField] private KeyCode button;
+    [SerializeField] private LayerMask layerMask;
+
+
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetKey(button))
+        {
+            Debug.Log("Attractor on");
+            // Box centre and size follow this object's transform, so the box scales with it.
+            Collider[] collidedRbs = Physics.OverlapBox(transform.position + position, Vector3.Scale(halfExtents, transform.lossyScale), transform.transform.rotation, layerMask);
+
+            Debug.Log("Attractor found " + collidedRbs.Length + " colliders");
+
+            foreach (Collider col in collidedRbs)
+            {
+                Rigidbody rb = col.attachedRigidbody;
+
+                if (rb)
+                {
+                    Debug.Log("Attractor found a rigidbody");
+                    // Force grows with distance from this object, e.g. 2 units away gives 2 *
+                    // attractForce.
+                    rb.AddForce((transform.position - rb.position) * attractForce);
+                }
+            }
+        }
+    }
+
+    private void OnDrawGizmosSelected()
+    {
+        Gizmos.matrix = transform.localToWorldMatrix;
+        // Draws the box in local space, matching the offset used by the overlap test.
+        Gizmos.DrawWireCube(position, halfExtents);
+    }
+}
