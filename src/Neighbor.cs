@@ -46,6 +46,7 @@ public class Neighbor : MonoBehaviour
 
         navMeshAgent.destination = GetRandomPositionOnPlot();
         StartCoroutine(CheckDistanceToPlayer());
+        StartCoroutine(OrderChange());
     }
 
     // Update is called once per frame
@@ -211,8 +212,8 @@ public class Neighbor : MonoBehaviour
     Vector3 GetRandomPositionOnPlot()
     {
         // Plot coordinates are multiplied by tile size to get the plot's centre in world space.
-        float x = currentPlot.coordinates.x * World.instance.tileWidth;
-        float z = currentPlot.coordinates.y * World.instance.tileHeight;
+        float x = currentPlot.coordinates.y * World.instance.tileWidth;
+        float z = currentPlot.coordinates.x * World.instance.tileHeight;
 
         // Picks a point within half a tile of the centre; y is fixed at 0 for the NavMesh to
         // resolve.

@@ -41,7 +41,7 @@ public class World : MonoBehaviour
         worldGrid = new GridItem[worldHeight, worldWidth];
         // Integer division happens before rounding. With a 5 by 4 grid, the home goes at (2, 2).
         Vector2Int homingTile = new Vector2Int(Mathf.RoundToInt(worldHeight / 2), Mathf.RoundToInt(worldWidth / 2));
-        Home = Instantiate(home, new Vector3(tileWidth * homingTile.x, 0, tileHeight * homingTile.y), Quaternion.identity);
+        Home = Instantiate(home, new Vector3(tileWidth * homingTile.y, 0, tileHeight * homingTile.x), Quaternion.identity);
         Home.transform.SetParent(this.transform);
         worldGrid[homingTile.x,homingTile.y] = new GridItem{ gameObject = Home, coordinates=homingTile, isHome = true};
         GameObject new_tile;
@@ -82,6 +82,6 @@ public class World : MonoBehaviour
     public GridItem GetGridItem(Vector3 pos){
         int tileHeight = Mathf.RoundToInt(pos.x / this.tileWidth);
         int tileWidth = Mathf.RoundToInt(pos.z / this.tileHeight);
-        return worldGrid[tileHeight, tileWidth];
+        return worldGrid[tileWidth, tileHeight];
     }
 }
