@@ -33,11 +33,12 @@ public static class Host
             Console.WriteLine("Play stopped.");
     }
 
+    // Loads scene 0, then seeds, so that what ran before doesn't change the numbers drawn.
     public static void Start(int seed)
     {
-        UnityEngine.Random.InitState(seed);
         SceneManager.LoadScene(0);
         Engine.Step();
+        UnityEngine.Random.InitState(seed);
     }
 
     public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);

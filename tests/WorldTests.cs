@@ -67,7 +67,7 @@ public class WorldTests
         Assert.Contains("Particles: Neighbour hearts", log);
 
         // It waves no second reward in the 60 s cooldown, yet changes its order by itself and greets again.
-        log = Play.Do("20 Mouse1 MouseY=-5", "20 Mouse1 MouseY=5", "2500");
+        log = Play.Do("150", "20 Mouse1 MouseY=-5", "20 Mouse1 MouseY=5", "2500");
         Assert.Equal(5f, player.homeliness);
         Assert.Contains("Sound: hello", log);
     }
@@ -125,11 +125,10 @@ public class WorldTests
     [Fact]
     public void ImpactsSoundOnlyAfterTheFirstFiveSecondsAtImpactSpeedOverTen()
     {
-        var log = Play.NewGame() + Play.Do("250");
-        Assert.DoesNotContain("Sound: knock", log);
-        Assert.DoesNotContain("Sound: thud", log);
-        log = Play.Do("30 Mouse0 MouseY=-5", "5 Space", "30 Space Mouse0 MouseY=5", "40");
-        Assert.Matches(@"Sound: (knock|thud) from Teddy at volume 0\.[3-7]", log);
+        var log = Play.NewGame() + Play.Do("30 Mouse0 MouseY=-5", "5 Space", "30 Space Mouse0 MouseY=5", "40");
+        Assert.DoesNotMatch("Sound: (knock|thud)", log);
+        log = Play.Do("200", "30 Mouse1 MouseY=-5", "5 Space", "30 Space Mouse1 MouseY=5", "40");
+        Assert.Matches(@"Sound: (knock|thud) from Radio at volume 0\.[3-7]", log);
     }
 
     [Fact]

@@ -161,10 +161,10 @@ namespace UnityEngine
     {
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal bool awoken, started;
-        readonly List<(float due, string method)> invokes = new List<(float, string)>();
+        readonly List<(long due, string method)> invokes = new List<(long, string)>();
         readonly List<IEnumerator> routines = new List<IEnumerator>();
 
-        public void Invoke(string methodName, float time) => invokes.Add((Time.time + time, methodName));
+        public void Invoke(string methodName, float time) => invokes.Add((Time.micros + Time.Micros(time), methodName));
 
         // Runs the routine up to its first yield now, then one step a frame.
         public void StartCoroutine(IEnumerator routine)
@@ -188,7 +188,7 @@ namespace UnityEngine
 
         internal void Tick()
         {
-            foreach (var i in invokes.Where(i => i.due <= Time.time).ToArray())
+            foreach (var i in invokes.Where(i => i.due <= Time.micros).ToArray())
             {
                 invokes.Remove(i);
                 Call(i.method);
@@ -271,7 +271,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.deltaTime = 0.02f * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.micros += Time.Micros(Time.deltaTime);
             for (bool again = true; again;)
             {
                 again = false;

@@ -39,7 +39,11 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
+        public static float time => micros / 1e6f;
+
+        // Counted in whole microseconds, so that timers fire alike however long the game has run.
+        internal static long micros;
+        internal static long Micros(float seconds) => (long)Math.Round(seconds * 1e6);
     }
 
     public static class Debug
@@ -111,12 +115,12 @@ namespace UnityEngine
     /// <summary>Plays for 5 s of game time.</summary>
     public class ParticleSystem : Component
     {
-        float started = float.NegativeInfinity;
-        public bool isPlaying => Time.time < started + 5f;
+        long started = long.MinValue / 2;
+        public bool isPlaying => Time.micros < started + Time.Micros(5f);
 
         public void Play()
         {
-            started = Time.time;
+            started = Time.micros;
             Debug.Log("Particles: " + name);
         }
     }
