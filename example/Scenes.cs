@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// <summary>Builds the game's two scenes in code, as the scene files would. Prefabs are kept as inactive objects.</summary>
 public static class Scenes
 {
-    public const string Controls = "W A S D walk, the mouse turns. Hold the left or right mouse button and move the mouse to " +
+    const string Controls = "W A S D walk, the mouse turns. Hold the left or right mouse button and move the mouse to " +
         "steer that arm. Hold Space to grab what a hand touches, release it to throw. Hold F to pull things closer, E jumps, " +
         "Escape pauses. Carry what you like home.";
 

@@ -90,7 +90,6 @@ namespace UnityEngine
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) => ikPositionWeights[goal] = value;
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) => ikRotationWeights[goal] = value;
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ikPositions.GetValueOrDefault(goal);
-        public Quaternion GetIKRotation(AvatarIKGoal goal) => ikRotations.GetValueOrDefault(goal);
         public float GetIKPositionWeight(AvatarIKGoal goal) => ikPositionWeights.GetValueOrDefault(goal);
         public float GetIKRotationWeight(AvatarIKGoal goal) => ikRotationWeights.GetValueOrDefault(goal);
     }
