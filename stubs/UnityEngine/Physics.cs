@@ -72,11 +72,10 @@ namespace UnityEngine
         static bool Overlap(Vector3 minA, Vector3 maxA, Vector3 minB, Vector3 maxB) =>
             minA.x <= maxB.x && minB.x <= maxA.x && minA.y <= maxB.y && minB.y <= maxA.y && minA.z <= maxB.z && minB.z <= maxA.z;
 
-        static bool Overlap(Collider a, Collider b)
+        static (Vector3 min, Vector3 max) Bounds(Collider c)
         {
-            a.Bounds(out var minA, out var maxA);
-            b.Bounds(out var minB, out var maxB);
-            return Overlap(minA, maxA, minB, maxB);
+            c.Bounds(out var min, out var max);
+            return (min, max);
         }
 
         static Vector3 Velocity(Rigidbody rb) => rb ? rb.velocity : Vector3.zero;
@@ -84,7 +83,8 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var colliders = Engine.All<Collider>();
-            var ground = colliders.Where(c => !c.isTrigger && !c.attachedRigidbody).ToList();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
+            var ground = colliders.Where((c, i) => !c.isTrigger && !bodies[i]).Select(Bounds).ToList();
             foreach (var rb in Engine.All<Rigidbody>().Where(rb => !rb.isKinematic))
             {
                 rb.velocity += (new Vector3(0f, -9.81f, 0f) + rb.force / rb.mass) * dt;
@@ -92,11 +92,10 @@ namespace UnityEngine
                 rb.force = Vector3.zero;
                 rb.position += rb.velocity * dt;
                 // A box whose bottom has sunk through the top of the ground comes to rest on it.
-                foreach (var body in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
-                    foreach (var g in ground)
+                foreach (var body in colliders.Where((c, i) => !c.isTrigger && bodies[i] == rb))
+                    foreach (var (gMin, gMax) in ground)
                     {
                         body.Bounds(out var min, out var max);
-                        g.Bounds(out var gMin, out var gMax);
                         if (min.y < gMax.y && max.y > gMax.y && Overlap(min, max, new Vector3(gMin.x, min.y, gMin.z), new Vector3(gMax.x, max.y, gMax.z)))
                         {
                             rb.position += new Vector3(0f, gMax.y - min.y, 0f);
@@ -105,14 +104,16 @@ namespace UnityEngine
                     }
             }
 
+            // Bounds and bodies are read once a step, after the bodies have moved.
+            var bounds = colliders.Select(Bounds).ToList();
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if ((ra == rb && ra) || !Overlap(a, b))
+                    if ((ra == rb && ra) || !Overlap(bounds[i].min, bounds[i].max, bounds[j].min, bounds[j].max))
                         continue;
                     if (trigger ? ra || rb : ra && !ra.isKinematic || rb && !rb.isKinematic)
                         touching.Add((a, b));
