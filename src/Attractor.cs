@@ -14,14 +14,14 @@ public class Attractor : MonoBehaviour
         
     }
 
-    // Update is called once per frame
-    void Update()
+    // Force is added once per physics step, so the pull does not grow with the frame rate.
+    void FixedUpdate()
     {
         if (Input.GetKey(button))
         {
             Debug.Log("Attractor on");
             // Box centre and size follow this object's transform, so the box scales with it.
-            Collider[] collidedRbs = Physics.OverlapBox(transform.position + position, Vector3.Scale(halfExtents, transform.lossyScale), transform.transform.rotation, layerMask);
+            Collider[] collidedRbs = Physics.OverlapBox(transform.TransformPoint(position), Vector3.Scale(halfExtents, transform.lossyScale), transform.transform.rotation, layerMask);
 
             Debug.Log("Attractor found " + collidedRbs.Length + " colliders");
 
@@ -44,6 +44,6 @@ public class Attractor : MonoBehaviour
     {
         Gizmos.matrix = transform.localToWorldMatrix;
         // Draws the box in local space, matching the offset used by the overlap test.
-        Gizmos.DrawWireCube(position, halfExtents);
+        Gizmos.DrawWireCube(position, halfExtents * 2);
     }
 }

@@ -9,6 +9,7 @@ public class CharacterMover : MonoBehaviour {
     [SerializeField] private float jumpForce = 500.0f;
     
     private Rigidbody rigidbody;
+    private bool jumpPressed;
     
     void Start () {
         rigidbody = GetComponent<Rigidbody>();
@@ -16,6 +17,10 @@ public class CharacterMover : MonoBehaviour {
 	}
 	
 	void Update () {
+        // A key-down lasts one frame, so it is kept for the next physics step.
+        if (Input.GetKeyDown(KeyCode.E))
+            jumpPressed = true;
+
         // Only the horizontal velocity relative to the character drives the walk animation.
         Vector3 targetVelocity = Vector3.ProjectOnPlane(rigidbody.velocity, transform.up);
 
@@ -55,10 +60,11 @@ public class CharacterMover : MonoBehaviour {
         }
 
         // Jump is allowed only when a short downward ray from half a unit up hits ground.
-        if (Input.GetKeyDown(KeyCode.E) && Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, 1f))
+        if (jumpPressed && Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, 1f))
         {
             rigidbody.AddForce(transform.up * jumpForce, ForceMode.Impulse);
         }
+        jumpPressed = false;
         
     }
 }

@@ -60,7 +60,7 @@ public class Neighbor : MonoBehaviour
                 {
                     // Picks a new random spot on the plot once idle, but not while greeting or
                     // fleeing.
-                    if (!navMeshAgent.hasPath || navMeshAgent.velocity.sqrMagnitude == 0f && currentOrder != Order.GreetPlayer && currentOrder != Order.RunAway)
+                    if ((!navMeshAgent.hasPath || navMeshAgent.velocity.sqrMagnitude == 0f) && currentOrder != Order.GreetPlayer && currentOrder != Order.RunAway)
                     {
                         navMeshAgent.stoppingDistance = 0f;
                         Vector3 destination = GetRandomPositionOnPlot();
@@ -172,9 +172,9 @@ public class Neighbor : MonoBehaviour
         else if (distanceToPlayer <= navMeshAgent.stoppingDistance)
         {
             // A wave is a hand rising above 1.3 units over the player's origin since the last
-            // check; the carrying test binds only to the left-hand condition.
-            if (rightHandPreviousHeight < Player.instance.transform.position.y + 1.3f && Player.instance.rightHand.position.y > Player.instance.transform.position.y + 1.3f ||
-                leftHandPreviousHeight < Player.instance.transform.position.y + 1.3f && Player.instance.leftHand.position.y > Player.instance.transform.position.y + 1.3f &&
+            // check, and counts only when the player carries nothing.
+            if ((rightHandPreviousHeight < Player.instance.transform.position.y + 1.3f && Player.instance.rightHand.position.y > Player.instance.transform.position.y + 1.3f ||
+                leftHandPreviousHeight < Player.instance.transform.position.y + 1.3f && Player.instance.leftHand.position.y > Player.instance.transform.position.y + 1.3f) &&
                 !Player.instance.isCarryingItem)
             {
                 // Greeting with a wave rewards the score and starts the cooldown.

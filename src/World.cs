@@ -35,7 +35,10 @@ public class World : MonoBehaviour
         if (instance == null)
             instance = this;
         else if (instance != this)
+        {
             Destroy(gameObject);
+            return;
+        }
         // Grid is indexed [row, column]. Row i sits at z = tileHeight * i and column j at x =
         // tileWidth * j.
         worldGrid = new GridItem[worldHeight, worldWidth];

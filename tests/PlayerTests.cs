@@ -27,12 +27,12 @@ public class PlayerTests
         Play.Do("3 Mouse1 MouseX=1");
         Play.Near(Quaternion.Euler(0f, 30f, 0f) * Vector3.forward, player.transform.forward);
 
-        Play.Do("100", "1 E");
+        Play.Do("100", "1 E", "1");
         Assert.True(body.velocity.y > 5f);
         // E does not jump in the air.
         Play.Do("5");
         float rising = body.velocity.y;
-        Play.Do("1 E");
+        Play.Do("1 E", "1");
         Assert.True(body.velocity.y < rising);
     }
 
