@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Attractor : MonoBehaviour
 {
-    [SerializeField] private Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
+    [SerializeField] private Vector3 position = Vector3.zero;
     [SerializeField] private Vector3 halfExtents = new Vector3(0.5f, 0.5f, 1.0f);
     [SerializeField] private float attractForce = 1000f;
     [SerializeField] private KeyCode button;
@@ -21,11 +21,11 @@ public class Attractor : MonoBehaviour
         {
             Debug.Log("Attractor on");
             // Box centre and size follow this object's transform, so the box scales with it.
-            Collider[] collidedRbs = Physics.OverlapBox(transform.TransformPoint(position), Vector3.Scale(halfExtents, transform.lossyScale), transform.transform.rotation, layerMask);
+            Collider[] colliders = Physics.OverlapBox(transform.TransformPoint(position), Vector3.Scale(halfExtents, transform.lossyScale), transform.rotation, layerMask);
 
-            Debug.Log("Attractor found " + collidedRbs.Length + " colliders");
+            Debug.Log("Attractor found " + colliders.Length + " colliders");
 
-            foreach (Collider col in collidedRbs)
+            foreach (Collider col in colliders)
             {
                 Rigidbody rb = col.attachedRigidbody;
 
