@@ -63,8 +63,7 @@ public class Neighbor : MonoBehaviour
                     if ((!navMeshAgent.hasPath || navMeshAgent.velocity.sqrMagnitude == 0f) && currentOrder != Order.GreetPlayer && currentOrder != Order.RunAway)
                     {
                         navMeshAgent.stoppingDistance = 0f;
-                        Vector3 destination = GetRandomPositionOnPlot();
-                        navMeshAgent.destination = destination;
+                        navMeshAgent.destination = GetRandomPositionOnPlot();
                     }
                 }
             }

@@ -41,25 +41,23 @@ public class Player : MonoBehaviour
     {
         get
         {
-            foreach (var item in GetComponentsInChildren<Grabber>())
+            foreach (var grabber in GetComponentsInChildren<Grabber>())
             {
-                if (item.attachedRbs.Count > 0){
+                if (grabber.attachedRbs.Count > 0){
                     return true;
                 }
             }
             return false;
         }
-        private set {}
     }
 
     void Awake()
     {
         if (instance == null){
             instance = this;
-            AudioSource source;
             // Adds an AudioSource when none is present, so the one-shot sounds in CalculateScore
             // always have a source.
-            if(!(source = gameObject.GetComponent<AudioSource>())){
+            if(!gameObject.GetComponent<AudioSource>()){
                 gameObject.AddComponent<AudioSource>();
             }
             audioSource = gameObject.GetComponent<AudioSource>();
