@@ -42,11 +42,11 @@ public class World : MonoBehaviour
         // Grid is indexed [row, column]. Row i sits at z = tileHeight * i and column j at x =
         // tileWidth * j.
         worldGrid = new GridItem[worldHeight, worldWidth];
-        // Integer division happens before rounding. With a 5 by 4 grid, the home goes at (2, 2).
-        Vector2Int homingTile = new Vector2Int(Mathf.RoundToInt(worldHeight / 2), Mathf.RoundToInt(worldWidth / 2));
-        Home = Instantiate(home, new Vector3(tileWidth * homingTile.y, 0, tileHeight * homingTile.x), Quaternion.identity);
+        // Integer division rounds down. With a 5 by 4 grid, the home goes at (2, 2).
+        Vector2Int homeTile = new Vector2Int(worldHeight / 2, worldWidth / 2);
+        Home = Instantiate(home, new Vector3(tileWidth * homeTile.y, 0, tileHeight * homeTile.x), Quaternion.identity);
         Home.transform.SetParent(this.transform);
-        worldGrid[homingTile.x,homingTile.y] = new GridItem{ gameObject = Home, coordinates=homingTile, isHome = true};
+        worldGrid[homeTile.x,homeTile.y] = new GridItem{ gameObject = Home, coordinates=homeTile, isHome = true};
         GameObject new_tile;
         for(int i = 0; i < worldHeight; i++)
             for (int j = 0; j < worldWidth; j++){
@@ -83,8 +83,8 @@ public class World : MonoBehaviour
     /// IndexOutOfRangeException.
     /// </summary>
     public GridItem GetGridItem(Vector3 pos){
-        int tileHeight = Mathf.RoundToInt(pos.x / this.tileWidth);
-        int tileWidth = Mathf.RoundToInt(pos.z / this.tileHeight);
-        return worldGrid[tileWidth, tileHeight];
+        int column = Mathf.RoundToInt(pos.x / tileWidth);
+        int row = Mathf.RoundToInt(pos.z / tileHeight);
+        return worldGrid[row, column];
     }
 }
