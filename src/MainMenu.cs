@@ -48,8 +48,8 @@ public class MainMenu : MonoBehaviour
             if (Time.timeScale != 0.0f)
             {
                 Time.timeScale = 0.0f;
-                menuPanel.gameObject.SetActive(true);
-                Cursor.lockState = menuPanel.gameObject.activeSelf ? CursorLockMode.None : CursorLockMode.Locked;
+                menuPanel.SetActive(true);
+                Cursor.lockState = menuPanel.activeSelf ? CursorLockMode.None : CursorLockMode.Locked;
 
                 winText.SetActive(true);
             }
@@ -61,11 +61,11 @@ public class MainMenu : MonoBehaviour
                 // Build index 0 is treated as the main menu scene, where Escape does nothing.
                 if (SceneManager.GetActiveScene().buildIndex != 0)
                 {
-                    menuPanel.gameObject.SetActive(!menuPanel.gameObject.activeSelf);
+                    menuPanel.SetActive(!menuPanel.activeSelf);
                     // The cursor is freed while the menu is open and locked again for play.
-                    Cursor.lockState = menuPanel.gameObject.activeSelf ? CursorLockMode.None : CursorLockMode.Locked;
+                    Cursor.lockState = menuPanel.activeSelf ? CursorLockMode.None : CursorLockMode.Locked;
 
-                        if (menuPanel.gameObject.activeSelf)
+                        if (menuPanel.activeSelf)
                     {
                         // Pausing via timeScale also stops FixedUpdate physics and
                         // deltaTime-driven timers.

@@ -90,7 +90,6 @@ namespace UnityEngine
         internal bool active = true;
         public int layer;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name = "GameObject")
         {
