@@ -8,42 +8,42 @@ public class Help : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-		string trueText = "Things I like:\n";
+		string likesText = "Things I like:\n";
 
 		if (Player.instance.scoreWeights[Item.ItemType.Social] > 0.0f)
-			trueText += "-Neighbors\n";
+			likesText += "-Neighbors\n";
 		// Interior design is shown both ways: a positive weight likes nice furniture and hates
 		// modest, a negative weight the reverse.
 		if(Player.instance.scoreWeights[Item.ItemType.InteriorDesign] > 0.0f)
-			trueText += "-Nice furnitures\n";
+			likesText += "-Nice furnitures\n";
 		if (Player.instance.scoreWeights[Item.ItemType.InteriorDesign] < 0.0f)
-			trueText += "-Modest furnitures\n";
+			likesText += "-Modest furnitures\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Pet] > 0.0f)
-			trueText += "-Animals\n";
+			likesText += "-Animals\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Garden] > 0.0f)
-			trueText += "-Flowers\n";
+			likesText += "-Flowers\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Decoration] > 0.0f)
-			trueText += "-Decorations\n";
+			likesText += "-Decorations\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Entertainment] > 0.0f)
-			trueText += "-Electronics\n";
+			likesText += "-Electronics\n";
 
-		string falseText = "Things I hate:\n";
+		string hatesText = "Things I hate:\n";
 
 		if (Player.instance.scoreWeights[Item.ItemType.Social] < 0.0f)
-			falseText += "-Neighbors\n";
+			hatesText += "-Neighbors\n";
 		if (Player.instance.scoreWeights[Item.ItemType.InteriorDesign] < 0.0f)
-			falseText += "-Nice furnitures\n";
+			hatesText += "-Nice furnitures\n";
 		if (Player.instance.scoreWeights[Item.ItemType.InteriorDesign] > 0.0f)
-			falseText += "-Modest furnitures\n";
+			hatesText += "-Modest furnitures\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Pet] < 0.0f)
-			falseText += "-Animals\n";
+			hatesText += "-Animals\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Garden] < 0.0f)
-			falseText += "-Flowers\n";
+			hatesText += "-Flowers\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Decoration] < 0.0f)
-			falseText += "-Decorations\n";
+			hatesText += "-Decorations\n";
 		if (Player.instance.scoreWeights[Item.ItemType.Entertainment] < 0.0f)
-			falseText += "-Electronics\n";
+			hatesText += "-Electronics\n";
 
-		text.text = trueText + "\n\n" + falseText;
+		text.text = likesText + "\n\n" + hatesText;
     }
 }
